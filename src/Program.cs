@@ -1,0 +1,11 @@
+namespace Dungeon_Dive {
+    static class Program {
+        /// <summary>
+        /// The main entry point for the game.
+        /// </summary>
+        static void Main(string[] args) {
+            Game1 game = new Game1();
+            game.Run();
+        }
+    }
+}
