@@ -8,8 +8,6 @@ using static Dungeon_Dive.Tests.GameRunner;
 namespace Dungeon_Dive.Tests {
     public class DungeonTests {
 
-        static readonly string[] NewGame = { "Down", "", "Enter", "" };
-
         static int TokenIcons(string frame) {
             return frame.Split('\n').Count(line => line.Contains("[") && line.Contains(",200,50,50]") && !line.Contains("(728,445)"));
         }

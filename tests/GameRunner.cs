@@ -13,6 +13,11 @@ namespace Dungeon_Dive.Tests {
     /// </summary>
     class GameRunner : TextReader {
 
+        /// <summary>
+        /// Start New Game from the main menu.
+        /// </summary>
+        public static readonly string[] NewGame = { "Down", "", "Enter", "" };
+
         readonly Queue<object> input = new Queue<object>();
         readonly StringWriter output = new StringWriter();
 
