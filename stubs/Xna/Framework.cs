@@ -11,7 +11,6 @@ using Microsoft.Xna.Framework.Media;
 namespace Microsoft.Xna.Framework {
     public class GameTime {
         public TimeSpan ElapsedGameTime { get; internal set; }
-        public TimeSpan TotalGameTime { get; internal set; }
     }
 
     public class GameServiceContainer : IServiceProvider {
@@ -114,7 +113,6 @@ namespace Microsoft.Xna.Framework {
             for (int i = 0; i < n && !exiting; i++) {
                 frame++;
                 time.ElapsedGameTime = TimeSpan.FromTicks(166667);
-                time.TotalGameTime += time.ElapsedGameTime;
                 Update(time);
                 Recorder.Clear();
                 Draw(time);

@@ -10,9 +10,6 @@ namespace Microsoft.Xna.Framework {
         public float X, Y;
         public Vector2(float x, float y) { X = x; Y = y; }
         public static Vector2 Zero => new Vector2(0, 0);
-        public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.X + b.X, a.Y + b.Y);
-        public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.X - b.X, a.Y - b.Y);
-        public static Vector2 operator *(Vector2 a, float s) => new Vector2(a.X * s, a.Y * s);
     }
 
     public struct Vector3 {
@@ -22,10 +19,7 @@ namespace Microsoft.Xna.Framework {
         internal static Vector3 From(SN.Vector3 v) => Unsafe.As<SN.Vector3, Vector3>(ref v);
 
         public static Vector3 Zero => new Vector3(0, 0, 0);
-        public static Vector3 One => new Vector3(1, 1, 1);
         public static Vector3 Up => new Vector3(0, 1, 0);
-        public static Vector3 UnitX => new Vector3(1, 0, 0);
-        public static Vector3 UnitZ => new Vector3(0, 0, 1);
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => From(a.S + b.S);
         public static Vector3 operator -(Vector3 a, Vector3 b) => From(a.S - b.S);
@@ -40,8 +34,6 @@ namespace Microsoft.Xna.Framework {
 
         public float Length() => S.Length();
         public static float Distance(Vector3 a, Vector3 b) => SN.Vector3.Distance(a.S, b.S);
-        public static float Dot(Vector3 a, Vector3 b) => SN.Vector3.Dot(a.S, b.S);
-        public static Vector3 Cross(Vector3 a, Vector3 b) => From(SN.Vector3.Cross(a.S, b.S));
         public static Vector3 Normalize(Vector3 v) => v / v.Length();
         public static Vector3 Transform(Vector3 v, Matrix m) => From(SN.Vector3.Transform(v.S, m.S));
         public static void Max(ref Vector3 a, ref Vector3 b, out Vector3 r) => r = From(SN.Vector3.Max(a.S, b.S));
@@ -81,8 +73,6 @@ namespace Microsoft.Xna.Framework {
             }
             return b;
         }
-        public bool Intersects(BoundingBox o) => Min.X <= o.Max.X && Max.X >= o.Min.X && Min.Y <= o.Max.Y && Max.Y >= o.Min.Y
-            && Min.Z <= o.Max.Z && Max.Z >= o.Min.Z;
     }
 
     public struct BoundingSphere {
@@ -137,10 +127,9 @@ namespace Microsoft.Xna.Framework {
         public static Color Green => new Color(0, 128, 0);
         public static Color Blue => new Color(0, 0, 255);
         public static Color Yellow => new Color(255, 255, 0);
-        public static Color Gray => new Color(128, 128, 128);
         public override string ToString() {
-            string[] names = { "White", "Black", "Red", "Green", "Blue", "Yellow", "Gray" };
-            Color[] colors = { White, Black, Red, Green, Blue, Yellow, Gray };
+            string[] names = { "White", "Black", "Red", "Green", "Blue", "Yellow" };
+            Color[] colors = { White, Black, Red, Green, Blue, Yellow };
             for (int i = 0; i < names.Length; i++) if (colors[i].P == P) return names[i];
             return "(" + R + "," + G + "," + B + "," + A + ")";
         }
