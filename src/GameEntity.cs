@@ -11,7 +11,6 @@ namespace Dungeon_Dive {
     /// </summary>
     public class GameEntity : GameComponent {
 
-        protected Game1 parentGame;
         Dictionary<string, List<Model>> animations;
         List<Elements> tokens;
         string currentAnim;
@@ -74,7 +73,6 @@ namespace Dungeon_Dive {
         }
 
         public GameEntity(Game1 game, string name) : base(game) {
-            parentGame = game;
             Scale = 1;
             FrameDelay = TimeSpan.FromMilliseconds(100);
             tokens = new List<Elements>();
