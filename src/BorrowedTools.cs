@@ -48,8 +48,10 @@ namespace Dungeon_Dive {
                     continue;
 
                 // Get index and vertex datas from the buffers
-                mm.IndexBuffer.GetData<UInt16>(tempUshorts, meshPart.StartIndex, indexCount);
-                mm.VertexBuffer.GetData<Vector3>(meshPart.StreamOffset, tempVecs3, meshPart.BaseVertex, vertCount, meshPart.VertexStride);
+                // The part's indices count from its base vertex, so both are read from the part's
+                // place in the buffers to the start of the arrays.
+                mm.IndexBuffer.GetData<UInt16>(meshPart.StartIndex * sizeof(UInt16), tempUshorts, 0, indexCount);
+                mm.VertexBuffer.GetData<Vector3>(meshPart.StreamOffset + meshPart.BaseVertex * meshPart.VertexStride, tempVecs3, 0, vertCount, meshPart.VertexStride);
 
                 // Set boundingbox min/max for initial value to prepare for comparison
                 if (firstTime) {

@@ -86,9 +86,9 @@ namespace Dungeon_Dive {
                 if (Keyboard.GetState().IsKeyUp(k) && keysDown[k]) {
                     keysDown[k] = false;
                     // These ranges are the Keys values for A to Z and for the top-row digit keys,
-                    // and each is appended as its enum name.
+                    // and each value is also the character's code.
                     if (((int)k >= 65 && (int)k <= 90) || ((int)k >= 48 && (int)k <= 57))  {
-                        text[text.Count -1] = text[text.Count -1] + k.ToString();
+                        text[text.Count -1] = text[text.Count -1] + (char)k;
                     }
                     else if (k == Keys.OemPeriod) {
                         text[text.Count -1] = text[text.Count -1] + ".";

@@ -80,7 +80,8 @@ namespace Dungeon_Dive {
             // These checks only log a problem; Begin below still fails if sb is null.
             if (sb == null) log.Write("Healthbar has no SpriteBatch");
             if (sprites == null) log.Write("Healthbar has no picture");
-            sb.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.SaveState);
+            // All sprites here share one depth, so they are drawn in call order, icons over the frame.
+            sb.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
             sb.Draw(sprites, barPosition, barFrame, Color.White);
             // More than five tokens would run past the end of slots.
             for (int c = 0; c < tokens.Length; c++ ) {

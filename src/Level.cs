@@ -579,10 +579,10 @@ namespace Dungeon_Dive
             if (first.BoundingSphere.Intersects(second.BoundingSphere))
             {
                 // Tokens never block movement. Only the hero picks them up; the token is queued in
-                // dead and leaves Entities on the next Update.
+                // dead and leaves Entities on the next Update, so a queued one is not taken again.
                 if (second.GetType() == typeof(ElementToken))
                 {
-                    if (first == TPC)
+                    if (first == TPC && !dead.Contains(second))
                     {
                         ElementToken tmpetok = (ElementToken)second;
                         first.AddToken(tmpetok.GetElement());

@@ -154,9 +154,9 @@ namespace Dungeon_Dive {
                         // The inner loop stops when the tokens closing tag is returned.
                         elem = xmlEngine.NextElement();
                         
-                        // The tokens element is empty
+                        // The tokens element is empty, so the outer loop ends here too
                         if (elem == "saveinfo")
-                            return false;
+                            continue;
 
                         while (elem != "tokens") {
 

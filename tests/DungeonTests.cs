@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 using static Dungeon_Dive.Tests.GameRunner;
 
@@ -48,9 +49,31 @@ namespace Dungeon_Dive.Tests {
         }
 
         [Fact]
+        public void BoundingBoxReadsEachMeshPartFromItsPlaceInTheBuffers() {
+            // The second part's indices 1..3 count from its base vertex 510, past the 512 slots.
+            Vector3[] vertices = new Vector3[514];
+            vertices[1] = new Vector3(1, 1, 1);
+            vertices[512] = new Vector3(3, 3, 3);
+            vertices[513] = new Vector3(9, 9, 9);
+            ModelMesh mesh = new ModelMesh {
+                ParentBone = new ModelBone { Transform = Matrix.Identity },
+                MeshParts = new List<ModelMeshPart> {
+                    new ModelMeshPart { NumVertices = 3, PrimitiveCount = 1, VertexStride = 12 },
+                    new ModelMeshPart { NumVertices = 4, PrimitiveCount = 1, StartIndex = 3, BaseVertex = 510, VertexStride = 12 }
+                },
+                IndexBuffer = new IndexBuffer { Indices = new ushort[] { 0, 1, 2, 1, 2, 3 } },
+                VertexBuffer = new VertexBuffer { Vertices = vertices }
+            };
+            BoundingBox box;
+            BorrowedTools.CalculateBoundingBox(mesh, out box);
+            Assert.Equal(new BoundingBox(Vector3.Zero, new Vector3(9, 9, 9)), box);
+        }
+
+        [Fact]
         public void HitMonsterDiesAndLeavesATokenThatTheHeroPicksUp() {
             GameRunner runner = new GameRunner();
             Monster monster = null;
+            List<Elements> tokens = null;
             runner.Run(Lines(NewGame,
                 Do(() => {
                     monster = new Monster(runner.Game, runner.Level, "wisp", 1);
@@ -62,12 +85,14 @@ namespace Dungeon_Dive.Tests {
                     Assert.Contains("swordhit", runner.Frame);
                     Assert.DoesNotContain(monster, runner.Level.Entities);
                     Assert.IsType<ElementToken>(runner.Level.Entities.Single());
+                    tokens = new List<Elements>(runner.Level.TPC.Tokens);
                 }),
-                "20 W",
+                // Two movement keys held in the frame of the pickup give the token once.
+                "2 W", "3 W A",
                 Do(() => {
                     Assert.Contains("powerup", runner.Frame);
                     Assert.Empty(runner.Level.Entities);
-                    Assert.Equal(monster.GetElement(), runner.Level.TPC.Tokens[0]);
+                    Assert.Equal(new[] { monster.GetElement() }.Concat(tokens), runner.Level.TPC.Tokens);
                     Assert.Equal(runner.Level.TPC.Tokens.Count, TokenIcons(runner.Frame));
                     runner.Level.TPC.AddToken(Elements.Air);
                     runner.Level.TPC.AddToken(Elements.Air);

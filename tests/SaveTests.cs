@@ -39,7 +39,7 @@ namespace Dungeon_Dive.Tests {
         }
 
         [Fact]
-        public void ContinueWithoutASaveOrWithoutTokensStartsANewGame() {
+        public void ContinueWithoutASaveStartsANewGameAndASaveWithoutTokensKeepsItsLevel() {
             GameRunner runner = new GameRunner().Run("Enter", "");
             Assert.Contains("text \"Lvl 0\"", runner.Frame);
             Assert.Equal(4, runner.Level.TPC.Tokens.Count);
@@ -47,8 +47,9 @@ namespace Dungeon_Dive.Tests {
             Directory.CreateDirectory("XML");
             File.WriteAllText("XML/autosave.xml", "<saveinfo><level number=\"3\"/><tokens /></saveinfo>");
             runner = new GameRunner(true).Run("Enter", "");
-            Assert.Contains("text \"Lvl 0\"", runner.Frame);
-            Assert.Equal(4, runner.Level.TPC.Tokens.Count);
+            Assert.Equal(3, runner.Level.LevelNumber);
+            Assert.Empty(runner.Level.TPC.Tokens);
+            Assert.Contains("Game over.", runner.Frame);
         }
 
         [Fact]

@@ -119,8 +119,8 @@ namespace Microsoft.Xna.Framework.Graphics {
 
     public class IndexBuffer {
         internal ushort[] Indices;
-        public void GetData<T>(T[] data, int startIndex, int elementCount) {
-            Array.Copy((T[])(object)Indices, 0, data, startIndex, elementCount);
+        public void GetData<T>(int offsetInBytes, T[] data, int startIndex, int elementCount) {
+            Array.Copy((T[])(object)Indices, offsetInBytes / sizeof(ushort), data, startIndex, elementCount);
         }
     }
 
