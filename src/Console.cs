@@ -19,7 +19,7 @@ namespace Dungeon_Dive {
         List<string> text;
         int maxTextRows;
         Dictionary<Keys,bool> keysDown;
-        XMLEngine XmlEngine;
+        XMLEngine xmlEngine;
         PythonEngine pyEngine;
         Log log;
         SpriteBatch spriteBatch;
@@ -54,7 +54,7 @@ namespace Dungeon_Dive {
             maxTextRows = 20;
             font = null;
             keysDown = new Dictionary<Keys,bool>();
-            XmlEngine = (XMLEngine) parentGame.Services.GetService(typeof(XMLEngine));
+            xmlEngine = (XMLEngine) parentGame.Services.GetService(typeof(XMLEngine));
             pyEngine = (PythonEngine)parentGame.Services.GetService(typeof(PythonEngine));
             random = new Random();
         }
@@ -85,9 +85,8 @@ namespace Dungeon_Dive {
 
                 if (Keyboard.GetState().IsKeyUp(k) && keysDown[k]) {
                     keysDown[k] = false;
-                    // These ranges are the Keys values for A to Z and for the top-row digit keys,
-                    // and each value is also the character's code.
-                    if (((int)k >= 65 && (int)k <= 90) || ((int)k >= 48 && (int)k <= 57))  {
+                    // Each letter and top-row digit key's value is also the character's code.
+                    if ((k >= Keys.A && k <= Keys.Z) || (k >= Keys.D0 && k <= Keys.D9))  {
                         text[text.Count -1] = text[text.Count -1] + (char)k;
                     }
                     else if (k == Keys.OemPeriod) {
@@ -161,7 +160,7 @@ namespace Dungeon_Dive {
                 {
                     text.Add("Loading file " + cmdString + "...");
                     
-                    if (XmlEngine.OpenFile(cmdString)) {
+                    if (xmlEngine.OpenFile(cmdString)) {
                         text[text.Count - 1] += " Success!";
                     }
                     else {
@@ -172,19 +171,19 @@ namespace Dungeon_Dive {
 
                 case "nextelem":
                 {
-                    text.Add(XmlEngine.NextElement());
+                    text.Add(xmlEngine.NextElement());
                     break;
                 }
 
                 case "getcontent":
                 {
-                    text.Add(XmlEngine.GetContent());
+                    text.Add(xmlEngine.GetContent());
                     break;
                 }
 
                 case "getvalue":
                 {
-                    text.Add(XmlEngine.GetValue());
+                    text.Add(xmlEngine.GetValue());
                     break;
                 }
 
