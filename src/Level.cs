@@ -111,7 +111,7 @@ namespace Dungeon_Dive
         }
 
         /// <summary>
-        /// Called by DrawableGameComponent after being added to Game.Comopnets
+        /// Called by DrawableGameComponent after being added to Game.Components
         /// </summary>
         public override void Initialize()
         {
@@ -280,7 +280,7 @@ namespace Dungeon_Dive
             MouseState mouseState = Mouse.GetState();
 
             // used for movement later
-            Vector3 tmp, tmp2;
+            Vector3 tmp;
             float rot;
 
             Point tmpPoint = new Point(mouseState.X - (Game.Window.ClientBounds.Width / 2), mouseState.Y - (Game.Window.ClientBounds.Height / 2));
@@ -328,7 +328,7 @@ namespace Dungeon_Dive
                         }
                     }
                 }
-                elapsedTime = TimeSpan.FromMilliseconds(0);
+                elapsedTime = TimeSpan.Zero;
             }
 
             // Movement keys are ignored while the console has input.
@@ -353,12 +353,11 @@ namespace Dungeon_Dive
 
                     rot = TPC.Rotation;
                     tmp = TPC.Position;
-                    tmp2 = TPC.Position;
                     // Determine where player is facing and move accordingly
                     tmp.X += (float)(20 * Math.Sin(rot));
-                    tmp2.Z += (float)(20 * Math.Cos(rot));
+                    tmp.Z += (float)(20 * Math.Cos(rot));
 
-                    AttemptMove(tmp.X, tmp2.Z);
+                    AttemptMove(tmp.X, tmp.Z);
                 }
 
                 if (keyboardState.IsKeyDown(Keys.S))
@@ -423,27 +422,27 @@ namespace Dungeon_Dive
         /// <summary>
         /// Attempts to move player to desired position
         /// </summary>
-        /// <param name="dx">new x position</param>
-        /// <param name="dy">new z position</param>
-        private void AttemptMove(float dx, float dy)
+        /// <param name="x">new x position</param>
+        /// <param name="z">new z position</param>
+        private void AttemptMove(float x, float z)
         {
             // original position of char
             Vector3 oldpos = TPC.Position;
             // new pos for x collision
             Vector3 tmpx = TPC.Position;
             // new pos for z collision
-            Vector3 tmpy = TPC.Position;
+            Vector3 tmpz = TPC.Position;
 
-            tmpx.X = dx;
-            tmpy.Z = dy;
+            tmpx.X = x;
+            tmpz.Z = z;
 
             // The combined X/Z target is set first so that the entity check sees the full intended
             // move.
-            TPC.Position = new Vector3(tmpx.X, tmpx.Y, tmpy.Z);
+            TPC.Position = new Vector3(tmpx.X, tmpx.Y, tmpz.Z);
             bool entCollide = false;
 
             bool xCollide = false;
-            bool yCollide = false;
+            bool zCollide = false;
 
             foreach(GameEntity ent in Entities)
             {
@@ -466,12 +465,12 @@ namespace Dungeon_Dive
                 // combined position and block the whole step.
                 TPC.Position = tmpx;
                 xCollide = WallCollision(TPC);
-                TPC.Position = tmpy;
-                yCollide = WallCollision(TPC);
+                TPC.Position = tmpz;
+                zCollide = WallCollision(TPC);
 
-                if (!xCollide && !yCollide) TPC.Position = new Vector3(tmpx.X, tmpx.Y, tmpy.Z);
+                if (!xCollide && !zCollide) TPC.Position = new Vector3(tmpx.X, tmpx.Y, tmpz.Z);
                 else if (!xCollide) TPC.Position = tmpx;
-                else if (!yCollide) TPC.Position = tmpy;
+                else if (!zCollide) TPC.Position = tmpz;
                 else TPC.Position = oldpos;
             }
         }
