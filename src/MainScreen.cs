@@ -195,21 +195,18 @@ namespace Dungeon_Dive {
             }
             xmlEngine.CloseFile();
             
-            // Convert all data to values usable by the game
-            int level = int.Parse(levelnum);
-            
             // elems was read in a different order, so reverse it
             elems.Reverse();
 
             // The level number is set before GenerateLevel so the new layout is built for the
             // loaded level.
-            this.level.LevelNumber = level;
+            this.level.LevelNumber = int.Parse(levelnum);
             // Remove all existing tokens
             while (!this.level.TPC.HandleHit(-1));
             
             if (elems.Count > 0)
-                foreach (Elements elem1 in elems)
-                    this.level.TPC.AddToken(elem1);
+                foreach (Elements token in elems)
+                    this.level.TPC.AddToken(token);
             
             // The level is regenerated only after the tokens are restored.
             this.level.GenerateLevel();

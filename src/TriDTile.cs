@@ -93,7 +93,6 @@ namespace Dungeon_Dive {
             BoundingBox bound;
 
             foreach (ModelMesh mesh in Model.Meshes) {
-                bound = new BoundingBox();
                 BorrowedTools.CalculateBoundingBox(mesh, out bound);
                 boundPoints.AddRange(bound.GetCorners());
             }
@@ -104,9 +103,7 @@ namespace Dungeon_Dive {
             vectors[0] += Position;
             vectors[1] += Position;
 
-            BoundingBox translatedBoundingBox = BoundingBox.CreateFromPoints(vectors);
-
-            return translatedBoundingBox;
+            return BoundingBox.CreateFromPoints(vectors);
             
         }
     }
